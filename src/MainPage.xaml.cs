@@ -16,6 +16,12 @@ namespace SilverlightApplication15
         readonly DispatcherTimer timer = new DispatcherTimer();
         readonly ObservableCollection<AccelerationChartValue> AccelChartPoints = new ObservableCollection<AccelerationChartValue>();
 
+        /// <summary>
+        /// Points added so far; the collection keeps only the last 200, so its Count can't index
+        /// the buffers.
+        /// </summary>
+        long pointsAdded;
+
         double[] SineBuffer = new double[200];
         double[] SquareBuffer = new double[200];
         double[] SawBuffer = new double[200];
@@ -120,16 +126,22 @@ namespace SilverlightApplication15
 
         private void AddPoint(object sender, EventArgs args)
         {
-            // Count is read before Add, so the first point uses index 0; the modulo wraps every
-            // 200 points, and a square or sawtooth period that does not divide 200 restarts its
-            // phase at the wrap.
+            // pointsAdded is read before it is raised, so the first point uses index 0; the modulo
+            // wraps every 200 points, and a square or sawtooth period that does not divide 200
+            // restarts its phase at the wrap.
             AccelChartPoints.Add(new AccelerationChartValue
                                      {
                                          Date = DateTime.Now,
-                                         X = SineBuffer[AccelChartPoints.Count % 200],
-                                         Y = SquareBuffer[AccelChartPoints.Count % 200],
-                                         Z = SawBuffer[AccelChartPoints.Count % 200]
+                                         X = SineBuffer[pointsAdded % 200],
+                                         Y = SquareBuffer[pointsAdded % 200],
+                                         Z = SawBuffer[pointsAdded % 200]
                                      });
+            pointsAdded++;
+            // The oldest point goes once there are 200, so the chart shows about the last 6.6 s.
+            if (AccelChartPoints.Count > 200)
+            {
+                AccelChartPoints.RemoveAt(0);
+            }
         }
     }
 }

@@ -47,6 +47,16 @@ namespace SilverlightApplication15.Tests
         }
 
         [Fact]
+        public void LongRunKeepsTheLast200PointsAndTheirWaveforms()
+        {
+            var app = new App();
+            Plugin.Run(app, TimeSpan.FromSeconds(9));
+            double[][] values = Values(((MainPage)app.RootVisual).chartAcceleration);
+            Assert.All(values, v => Assert.Equal(200, v.Length));
+            Assert.Equal(Enumerable.Range(0, 26).Select(i => i * 10d), values[2].Distinct().OrderBy(v => v));
+        }
+
+        [Fact]
         public void UnhandledErrorReachesThePageAndTheRunGoesOn()
         {
             var error = new StringWriter();
