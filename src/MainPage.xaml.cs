@@ -52,11 +52,11 @@ namespace SilverlightApplication15
         private void GenerateSine()
         {
             int nSamples = 200;
-            double SAMPLE_RATE_HZ = 2;
-            double SIGNAL_FREQ_HZ = 50;
+            double SIGNAL_FREQ_HZ = 2;
+            double SAMPLE_RATE_HZ = 50;
             // (int)(50 / 2) = 25 samples per cycle, so the 200-sample buffer holds exactly 8 sine
             // cycles.
-            int SAMPLES_PER_CYCLE = (int)(SIGNAL_FREQ_HZ / SAMPLE_RATE_HZ);
+            int SAMPLES_PER_CYCLE = (int)(SAMPLE_RATE_HZ / SIGNAL_FREQ_HZ);
             double angle = 2d * Math.PI / SAMPLES_PER_CYCLE;
             double val = 0;
             for (int i = 0; i < nSamples; i++)
@@ -70,16 +70,16 @@ namespace SilverlightApplication15
         private void GenerateSquare()
         {
             int nSamples = 200;
-            double SAMPLE_RATE_HZ = 2;
-            double SIGNAL_FREQ_HZ = 50;
+            double SIGNAL_FREQ_HZ = 2;
+            double SAMPLE_RATE_HZ = 50;
             // (int)(50 / 4) = 12 samples per half cycle, so the level flips every 12 samples and a
             // full period is 24.
-            int SAMPLES_PER_CYCLE = (int)(SIGNAL_FREQ_HZ / (SAMPLE_RATE_HZ * 2));
+            int SAMPLES_PER_HALF_CYCLE = (int)(SAMPLE_RATE_HZ / (SIGNAL_FREQ_HZ * 2));
             int val = 127;
             int valCount = 0;
             for (int i = 0; i < nSamples; i++)
             {
-                if (valCount >= SAMPLES_PER_CYCLE)
+                if (valCount >= SAMPLES_PER_HALF_CYCLE)
                 {
                     valCount = 0;
                     val = val * -1;
@@ -93,10 +93,10 @@ namespace SilverlightApplication15
         private void GenerateSawtooth()
         {
             int nSamples = 200;
-            double SAMPLE_RATE_HZ = 2;
-            double SIGNAL_FREQ_HZ = 50;
+            double SIGNAL_FREQ_HZ = 2;
+            double SAMPLE_RATE_HZ = 50;
             // 25 samples per cycle, as in GenerateSine.
-            int SAMPLES_PER_CYCLE = (int)(SIGNAL_FREQ_HZ / SAMPLE_RATE_HZ);
+            int SAMPLES_PER_CYCLE = (int)(SAMPLE_RATE_HZ / SIGNAL_FREQ_HZ);
             double val = 0;
             int valCount = 0;
             // 255 / 25 = 10.2, which rounds to a step of 10.
