@@ -32,9 +32,9 @@ namespace SilverlightApplication15
 
             // All three series share one collection and each plots a different property (X, Y, Z)
             // against Date, so one Add per tick moves all three lines together.
-            foreach (CartesianSeries series1 in chartAcceleration.Series)
+            foreach (CartesianSeries series in chartAcceleration.Series)
             {
-                series1.ItemsSource = AccelChartPoints;
+                series.ItemsSource = AccelChartPoints;
             }
 
             GenerateSine();
@@ -103,8 +103,8 @@ namespace SilverlightApplication15
             double incr = 255d / SAMPLES_PER_CYCLE;
             for (int i = 0; i < nSamples; i++)
             {
-                // The ramp is 10, 20, ..., 250 over 25 samples, then one sample of 0, so each
-                // tooth is 26 samples long and the 255 clamp is never reached.
+                // The first ramp is 10, 20, ..., 250, then one sample of 0; the count restarts at 1
+                // after it, so later teeth run 0, 10, ..., 240 over 25 samples. 255 is never reached.
                 if (valCount >= SAMPLES_PER_CYCLE)
                 {
                     valCount = 0;
@@ -112,7 +112,7 @@ namespace SilverlightApplication15
                 }
                 else
                 {
-                    val += (int)Math.Round(incr, 0);
+                    val += Math.Round(incr, 0);
                     if (val > 255)
                     {
                         val = 255;
